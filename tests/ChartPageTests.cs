@@ -1,0 +1,38 @@
+using System.Drawing;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class ChartPageTests
+{
+    static byte[] Chart(Site site)
+    {
+        string src = Site.Attribute(Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value, "src");
+        Assert.Matches("OutImages.[0-9]+\\.gif$", src);
+        string contentType;
+        byte[] gif = site.Download(src, out contentType);
+        Assert.Equal("image/gif", contentType);
+        return gif;
+    }
+
+    [Fact]
+    public void FirstLoadShowsTheColumnChart()
+    {
+        Site site = new Site();
+        site.Get("TestOWCChart.aspx");
+        using (Bitmap picture = new Bitmap(new MemoryStream(Chart(site))))
+            Assert.Equal(new Size(480, 360), picture.Size);
+    }
+
+    [Fact]
+    public void ChoosingPieDrawsANewChart()
+    {
+        Site site = new Site();
+        site.Get("TestOWCChart.aspx");
+        string column = Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value;
+        byte[] columnGif = Chart(site);
+        site.PostBack("__EVENTTARGET", "RadioButtonList1$1", "RadioButtonList1", "Pie");
+        Assert.NotEqual(column, Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value);
+        Assert.NotEqual(columnGif, Chart(site));
+    }
+}
