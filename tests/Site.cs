@@ -36,7 +36,9 @@ class Site
             form[HttpUtility.HtmlDecode(area.Groups[1].Value)] = HttpUtility.HtmlDecode(area.Groups[2].Value.TrimStart('\r', '\n'));
         foreach (Match select in Regex.Matches(Html, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
         {
-            Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" [^>]*>|<option [^>]*>");
+            Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" [^>]*>");
+            if (!option.Success)
+                option = Regex.Match(select.Groups[2].Value, "<option [^>]*>");
             form[HttpUtility.HtmlDecode(select.Groups[1].Value)] = Attribute(option.Value, "value");
         }
         for (int i = 0; i < nameValues.Length; i += 2)

@@ -92,19 +92,18 @@ namespace OWC10
         internal double Value(int index)
         {
             double value;
-            if (index < Values.Length && double.TryParse(Values[index], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-                return value;
-            return 0;
+            return double.TryParse(Values[index], NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
         }
     }
 
-    public class ChSeriesCollection : List<ChSeries>
+    // Add(index) puts a new item at that place and returns it.
+    public class ChCollection<T> : List<T> where T : new()
     {
-        public ChSeries Add(int index)
+        public T Add(int index)
         {
-            ChSeries series = new ChSeries();
-            Insert(Math.Min(index, Count), series);
-            return series;
+            T item = new T();
+            Insert(Math.Min(index, Count), item);
+            return item;
         }
     }
 
@@ -116,25 +115,15 @@ namespace OWC10
         public ChTitle Title = new ChTitle();
         // 0 is the category axis, 1 the value axis.
         public ChAxis[] Axes = { new ChAxis(), new ChAxis() };
-        public ChSeriesCollection SeriesCollection = new ChSeriesCollection();
+        public ChCollection<ChSeries> SeriesCollection = new ChCollection<ChSeries>();
         public ChartChartTypeEnum Type;
-    }
-
-    public class ChCharts : List<ChChart>
-    {
-        public ChChart Add(int index)
-        {
-            ChChart chart = new ChChart();
-            Insert(Math.Min(index, Count), chart);
-            return chart;
-        }
     }
 
     public class ChartSpaceClass
     {
         static readonly Color[] Palette = { Color.SteelBlue, Color.IndianRed, Color.OliveDrab, Color.Goldenrod, Color.MediumPurple, Color.Teal, Color.Chocolate, Color.SlateGray };
 
-        public ChCharts Charts = new ChCharts();
+        public ChCollection<ChChart> Charts = new ChCollection<ChChart>();
 
         // Writes the picture through a FileStream: a path given to Bitmap.Save(string) goes
         // straight to libgdiplus and is not mapped by Mono's own file layer.
@@ -202,7 +191,7 @@ namespace OWC10
             DrawColumns(g, chart.SeriesCollection, plot);
         }
 
-        static void DrawColumns(Graphics g, ChSeriesCollection seriesCollection, Rectangle plot)
+        static void DrawColumns(Graphics g, ChCollection<ChSeries> seriesCollection, Rectangle plot)
         {
             g.DrawLine(Pens.Black, plot.Left, plot.Bottom, plot.Right, plot.Bottom);
             g.DrawLine(Pens.Black, plot.Left, plot.Top, plot.Left, plot.Bottom);
@@ -220,13 +209,14 @@ namespace OWC10
             for (int s = 0; s < seriesCollection.Count; s++)
             {
                 ChSeries series = seriesCollection[s];
+                double total = Total(series);
                 for (int i = 0; i < series.Values.Length; i++)
                 {
                     float height = (float)(Math.Max(series.Value(i), 0) / max * (plot.Height - 15));
                     RectangleF rect = new RectangleF(plot.Left + i * group + (s + 0.5f) * bar, plot.Bottom - height, Math.Max(bar, 1), height);
                     using (Brush brush = new SolidBrush(Palette[s % Palette.Length]))
                         g.FillRectangle(brush, rect);
-                    DrawLabels(g, series, i, Total(series), new PointF(rect.Left + rect.Width / 2, rect.Top - 12), new PointF(rect.Left + rect.Width / 2, rect.Top + rect.Height / 2));
+                    DrawLabels(g, series, i, total, new PointF(rect.Left + rect.Width / 2, rect.Top - 12), new PointF(rect.Left + rect.Width / 2, rect.Top + rect.Height / 2));
                 }
             }
         }
