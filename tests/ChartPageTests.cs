@@ -5,9 +5,14 @@ using Xunit;
 
 public class ChartPageTests
 {
+    static string ImageTag(Site site)
+    {
+        return Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value;
+    }
+
     static byte[] Chart(Site site)
     {
-        string src = Site.Attribute(Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value, "src");
+        string src = Site.Attribute(ImageTag(site), "src");
         Assert.Matches("OutImages.[0-9]+\\.gif$", src);
         string contentType;
         byte[] gif = site.Download(src, out contentType);
@@ -29,10 +34,10 @@ public class ChartPageTests
     {
         Site site = new Site();
         site.Get("TestOWCChart.aspx");
-        string column = Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value;
+        string column = ImageTag(site);
         byte[] columnGif = Chart(site);
         site.PostBack("__EVENTTARGET", "RadioButtonList1$1", "RadioButtonList1", "Pie");
-        Assert.NotEqual(column, Regex.Match(site.Html, "<img id=\"Image1\"[^>]*>").Value);
+        Assert.NotEqual(column, ImageTag(site));
         Assert.NotEqual(columnGif, Chart(site));
     }
 }
