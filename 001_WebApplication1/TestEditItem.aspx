@@ -8,7 +8,7 @@
 		<asp:DataGrid id="DataGrid1" runat="server"></asp:DataGrid>
 		<ix:MyPanel id="MyPanel1" runat="server"></ix:MyPanel>
 		<p>
-			<ix:MyEditLabel id="MyEditLabel1" runat="server" EditEnable="true" Width="300"></ix:MyEditLabel>
+			<ix:MyEditLabel id="MyEditLabel1" runat="server" Width="300"></ix:MyEditLabel>
 			<asp:Button id="Button1" runat="server" Text="Send"></asp:Button>
 		</p>
 		<p><ix:MyEditLabel id="MyEditLabel2" runat="server" Text="<b>MyEditLabel</b> & label mode"></ix:MyEditLabel></p>

@@ -13,7 +13,7 @@ public class ChartPageTests
     static byte[] Chart(Site site)
     {
         string src = Site.Attribute(ImageTag(site), "src");
-        Assert.Matches("OutImages.[0-9]+\\.gif$", src);
+        Assert.Matches("OutImages.[0-9a-f-]+\\.gif$", src);
         string contentType;
         byte[] gif = site.Download(src, out contentType);
         Assert.Equal("image/gif", contentType);

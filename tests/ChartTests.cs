@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -85,6 +86,21 @@ public class ChartTests
         string name = factory.ExportPictuire();
         Assert.Equal(filesAfter, Directory.GetFiles(folder).Length);
         Assert.True(File.Exists(Path.Combine(folder, name)));
+    }
+
+    [Fact]
+    public void EachChartGetsAnImageNameOfItsOwn()
+    {
+        // More charts than a second has milliseconds.
+        string folder = NewFolder();
+        HashSet<string> names = new HashSet<string>();
+        for (int i = 0; i < 1001; i++)
+        {
+            OWCChartFactory factory = new OWCChartFactory("Pie", folder, 200, 150, new OWCChartFontStyle());
+            factory.CreateSinglePie(Series("share", "a", 1));
+            names.Add(factory.ExportPictuire());
+        }
+        Assert.Equal(1001, names.Count);
     }
 
     [Fact]

@@ -44,8 +44,8 @@ public class EditItemPageTests
     {
         Site site = new Site();
         site.Get("TestEditItem.aspx");
-        Click(site, "更新", "MyEditItem1$book_textbox_title", "Voyage", "MyEditItem1$book_dropdownlist_kind", "novel");
-        Assert.Contains("<td>B&1</td><td>Voyage</td><td>novel</td><td>A long road.</td><td>fair</td>", Grid(site));
+        Click(site, "更新", "MyEditItem1$book_textbox_title", "Voyage", "MyEditItem1$book_dropdownlist_kind", "novel", "MyEditItem1$book_textbox_year", "");
+        Assert.Contains("<td>B&1</td><td>Voyage</td><td>novel</td><td>A long road.</td><td>fair</td><td>&nbsp;</td>", Grid(site));
         Assert.Equal(2, GridRows(site));
         Assert.Contains("&lt;update&gt; Voyage", site.Html);
     }

@@ -10,7 +10,7 @@ public class WebEditTests
         string path = Path.GetTempFileName();
         File.WriteAllText(path,
             "<root><group Name='Base' GroupType='table' columnNum='4'>" +
-            "<item Name='Title' AddText=':' ItemType='textbox' ColumnName='title' MultiRow='true' width='200' height='60'/>" +
+            "<item Name='Title' AddText=':' ItemType='textbox' ColumnName=' title ' MultiRow='true' width='200' height='60'/>" +
             "<item Name='Kind' ItemType='dropdownlist' ColumnName='kind'><select Name='Book' valuestr='b'/><select Name='Disc' valuestr='d'/></item>" +
             "</group><group Name='More' GroupType='div'/></root>");
         WebEdit edit = new WebEdit("edit", path);

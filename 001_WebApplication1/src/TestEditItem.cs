@@ -37,6 +37,8 @@ namespace WebApplication1
 			MyPanel1.Text = "<no change>";
 			if (!IsPostBack)
 			{
+				// Set once: after a postback the edit mode comes back from view state.
+				MyEditLabel1.EditEnable = true;
 				MyEditLabel1.Text = "Type here";
 			}
 		}
@@ -69,8 +71,9 @@ namespace WebApplication1
 			dt.Columns.Add("kind", typeof(string));
 			dt.Columns.Add("note", typeof(string));
 			dt.Columns.Add("rating", typeof(string));
-			dt.Rows.Add("B&1", "Journey", "history", "A long road.", "fair");
-			dt.Rows.Add("B&2", "Odes", "poetry", "Short verses.", "good");
+			dt.Columns.Add("year", typeof(int));
+			dt.Rows.Add("B&1", "Journey", "history", "A long road.", "fair", 1990);
+			dt.Rows.Add("B&2", "Odes", "poetry", "Short verses.", "good", 2004);
 			return dt;
 		}
 

@@ -100,7 +100,7 @@ namespace WebApplication1
 			
 			
 			// Must point to the same folder the factory saved into.
-			Image1.ImageUrl = ".\\"+m_imagePath+picName;
+			Image1.ImageUrl = "."+m_imagePath+picName;
 		}
 
 		private void RadioButtonList1_SelectedIndexChanged(object sender, System.EventArgs e)

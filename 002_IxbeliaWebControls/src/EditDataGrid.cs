@@ -272,7 +272,7 @@ namespace Ixbelia.WebControls
 				{
 					TableCell mytitleTableCell=new TableCell();						
 					// With columnNum 4, row 1, cell 0 maps to item 2.
-					int EditItemNum=i*columnNum/2+j;
+					int EditItemNum=i*(columnNum/2)+j;
 					// Stops filling the last, partial row once the items run out.
 					if(EditItemNum>=myItems.Length)
 						break;
@@ -414,8 +414,9 @@ namespace Ixbelia.WebControls
 				string mytextbox_id=myWebEdit.Name +"_textbox_"+row.Table.Columns[i].ColumnName;
 				string dropdownlist_id=myWebEdit.Name +"_dropdownlist_"+row.Table.Columns[i].ColumnName;
 				TextBox mytextbox=(TextBox)this.FindControl(mytextbox_id);
+				// An empty text box gives null to a column of any type but string, which cannot hold "".
 				if(mytextbox!=null)
-					row[row.Table.Columns[i].ColumnName]=mytextbox.Text ;
+					row[row.Table.Columns[i].ColumnName]=(mytextbox.Text.Length==0&&row.Table.Columns[i].DataType!=typeof(string))?(object)DBNull.Value:mytextbox.Text ;
 				DropDownList mydropdownlist=(DropDownList)this.FindControl(dropdownlist_id);
 				if(mydropdownlist!=null)
 					row[row.Table.Columns[i].ColumnName]=mydropdownlist.SelectedValue ;

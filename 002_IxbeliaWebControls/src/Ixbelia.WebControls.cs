@@ -93,13 +93,12 @@ namespace Ixbelia.WebControls
 		#region CreateChildControls
 		protected override void CreateChildControls()
 		{
-			// The fields editEnable and m_MultiRows are read here, not the ViewState-backed
-			// properties, so a value restored only from view state does not change which child is
-			// built.
-			if(editEnable)
+			// The fields hold a value set during this request; the ViewState-backed properties bring
+			// back a value set before a postback.
+			if(editEnable || EditEnable)
 			{
 				myText=new TextBox();
-                if (m_MultiRows)
+                if (m_MultiRows || MultiRows)
                 {
                     myText.TextMode = TextBoxMode.MultiLine;
                     myText.Height = this.Height;

@@ -7,6 +7,7 @@ namespace Ixbelia.WebControls
     {
         // Fills GroupItems from the <group>, <item> and <select> elements under root, in document
         // order. Each attribute is named as its field; a missing attribute leaves the field's default.
+        // ColumnName is trimmed, as MyEditItem indexes the row by it.
         private void BindGroup(XmlNode root)
         {
             XmlNodeList groups = root.SelectNodes("group");
@@ -26,7 +27,7 @@ namespace Ixbelia.WebControls
                     item.ItemType = Attribute(items[j], "ItemType", item.ItemType);
                     item.MultiRow = Convert.ToBoolean(Attribute(items[j], "MultiRow", item.MultiRow.ToString()));
                     item.AddText = Attribute(items[j], "AddText", item.AddText);
-                    item.ColumnName = Attribute(items[j], "ColumnName", item.ColumnName);
+                    item.ColumnName = Attribute(items[j], "ColumnName", item.ColumnName)?.Trim();
                     item.width = Convert.ToInt32(Attribute(items[j], "width", item.width.ToString()));
                     item.height = Convert.ToInt32(Attribute(items[j], "height", item.height.ToString()));
                     XmlNodeList selects = items[j].SelectNodes("select");

@@ -40,10 +40,8 @@ namespace OWCChart
 
         public OWCChartFactory(string ChartTitle, string PicPath, int Width, int Height, OWCChartFontStyle myChartFont)
         {
-            // The file name comes only from the millisecond part of the clock, so it ranges over 0
-            // to 999. Two factories created in the same millisecond of any second get the same
-            // name, and the later export writes over the earlier file.
-            m_imageName = System.DateTime.Now.Millisecond.ToString() + ".gif";
+            // A new GUID per chart, so no export writes over another chart's image.
+            m_imageName = System.Guid.NewGuid().ToString() + ".gif";
 
             objCSpace = new ChartSpaceClass();
 
