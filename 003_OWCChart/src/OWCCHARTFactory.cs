@@ -156,15 +156,15 @@ namespace OWCChart
                 // Categories and values are joined with tabs into one literal string each. Any tab
                 // inside an item would split it into extra points. X and Y should have the same
                 // length so that each category gets its value.
-                thisSeries.SetData(ChartDimensionsEnum.chDimSeriesNames, -1, SeriesItems[i].SeriesName);
+                thisSeries.SetData(ChartDimensionsEnum.chDimSeriesNames, (int)ChartSpecialDataSourcesEnum.chDataLiteral, SeriesItems[i].SeriesName);
 
                 //横坐标数据
 
-                thisSeries.SetData(ChartDimensionsEnum.chDimCategories, -1, string.Join("\t", thisItemX));
+                thisSeries.SetData(ChartDimensionsEnum.chDimCategories, (int)ChartSpecialDataSourcesEnum.chDataLiteral, string.Join("\t", thisItemX));
 
                 //纵坐标数据
 
-                thisSeries.SetData(ChartDimensionsEnum.chDimValues, -1, string.Join("\t", thisItemY));
+                thisSeries.SetData(ChartDimensionsEnum.chDimValues, (int)ChartSpecialDataSourcesEnum.chDataLiteral, string.Join("\t", thisItemY));
 
                 //添加数据显示（添加数值与标题）
 
@@ -205,11 +205,7 @@ namespace OWCChart
         {
             // The single series is wrapped so that axis titles and label fonts follow exactly the
             // same path as the multi-series chart.
-            OWCSeriesClass[] oneItems = new OWCSeriesClass[1];
-
-            oneItems[0] = OneSeriesItem;
-
-            CreateMultiColumns(XDescription, YDescription, oneItems);
+            CreateMultiColumns(XDescription, YDescription, new OWCSeriesClass[] { OneSeriesItem });
         }
 
         /// <summary>
@@ -241,21 +237,21 @@ namespace OWCChart
 
             thisSeries.SetData
                 (
-                ChartDimensionsEnum.chDimSeriesNames, -1, thisItem.SeriesName
+                ChartDimensionsEnum.chDimSeriesNames, (int)ChartSpecialDataSourcesEnum.chDataLiteral, thisItem.SeriesName
                 );
 
             //横坐标数据
 
             thisSeries.SetData
                 (
-                ChartDimensionsEnum.chDimCategories, System.Convert.ToInt32(ChartSpecialDataSourcesEnum.chDataLiteral), string.Join("\t", thisItemX)
+                ChartDimensionsEnum.chDimCategories, (int)ChartSpecialDataSourcesEnum.chDataLiteral, string.Join("\t", thisItemX)
                 );
 
             //纵坐标数据
 
             thisSeries.SetData
                 (
-                ChartDimensionsEnum.chDimValues, System.Convert.ToInt32(ChartSpecialDataSourcesEnum.chDataLiteral), string.Join("\t", thisItemY)
+                ChartDimensionsEnum.chDimValues, (int)ChartSpecialDataSourcesEnum.chDataLiteral, string.Join("\t", thisItemY)
                 );
 
             //添加数据显示（添加数值与标题）
