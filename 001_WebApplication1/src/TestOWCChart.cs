@@ -77,7 +77,7 @@ namespace WebApplication1
 		private void CreateChart()
 		{
 			string physicalPath = Server.MapPath(".")+m_imagePath;
-			OWCChartFactory saveFile = new OWCChartFactory("test",physicalPath ,480 ,360,new OWCChartFontStyle());
+			OWCChartFactory chartFactory = new OWCChartFactory("test",physicalPath ,480 ,360,new OWCChartFontStyle());
 			
 			///Series definition, you can modify the arguments to implement different effects.
 			OWCSeriesClass series1 = new OWCSeriesClass();
@@ -88,15 +88,15 @@ namespace WebApplication1
 			switch(RadioButtonList1.SelectedValue)
 			{
 				case "Column":
-					saveFile.CreateOneColumn("x","y",series1);
+					chartFactory.CreateOneColumn("x","y",series1);
 					break;
 				case "Pie":
-					saveFile.CreateSinglePie(series1);					
+					chartFactory.CreateSinglePie(series1);					
 					break;
 			}
 
 			// Returns only the file name; the folder comes from the path given to the factory.
-			string picName = saveFile.ExportPictuire();				
+			string picName = chartFactory.ExportPictuire();				
 			
 			
 			// Must point to the same folder the factory saved into.
