@@ -85,12 +85,7 @@ namespace Ixbelia.WebControls
 		{
 			get
 			{
-				if (m_Row!=null)
-					return m_Row;
-				else
-				{
-					return null;
-				}
+				return m_Row;
 			}		
 			set
 			{
@@ -290,8 +285,7 @@ namespace Ixbelia.WebControls
 					thisRow.Cells.Add(mytitleTableCell);
 					TableCell myitemTableCell=new TableCell();
 					myitemTableCell.CssClass="EditItem_"+EditItemNum.ToString()+"_2";
-					Control getcontrolBytitle=getControlByControlName(myItems[EditItemNum]);
-					myitemTableCell.Controls.Add(getcontrolBytitle);
+					myitemTableCell.Controls.Add(getControlByControlName(myItems[EditItemNum]));
 					thisRow.Cells.Add(myitemTableCell);
 				}
 				myTable.Rows.Add(thisRow);
@@ -360,14 +354,10 @@ namespace Ixbelia.WebControls
 		/// </summary>
 		protected bool ConfirmInTableColumn(string columnName)
 		{
-			bool ret=false;
 			for(int i=0;i<RowOfEditItem.Table.Columns.Count;i++)
 				if(RowOfEditItem.Table.Columns[i].ColumnName.ToLower()==columnName.Trim().ToLower())
-				{
-					ret=true;
-					return ret;
-				}
-			return ret;
+					return true;
+			return false;
 		}
 		/// <summary>
 		/// RowOfEditItem is held only in a field, so the page must set it again on each request
@@ -387,14 +377,12 @@ namespace Ixbelia.WebControls
 					break;
 				case "update":
 					myevent.rowChangeType=RowChangeEventArgs.RowChangeType.update;
-					DataRow updateRow=RowOfEditItem;
-					myevent.row=getChangeRowData(updateRow);
+					myevent.row=getChangeRowData(RowOfEditItem);
 					break;
 				case "delete":
 					myevent.rowChangeType=RowChangeEventArgs.RowChangeType.delete;
 					// The entered values are copied into the row even for a delete.
-					DataRow deleteRow=RowOfEditItem;
-					myevent.row=getChangeRowData(deleteRow);
+					myevent.row=getChangeRowData(RowOfEditItem);
 					break;
 			}
 			if(RowDataChange!=null)
@@ -443,13 +431,13 @@ namespace Ixbelia.WebControls
 		public MyEditItemDesign() { } 
 		public override string GetDesignTimeHtml() 
 		{ 
-			MyEditItem _list=(MyEditItem)Component; ;
+			MyEditItem editItem=(MyEditItem)Component;
 
 			string s="";
 			// Width.Value is written as pixels whatever unit Width uses. Without a width, an
 			// 80-pixel box is shown.
-			if (_list.Width!= System.Web.UI.WebControls.Unit.Empty)
-				s = string.Format("<input style=\"width:{0}px\" >", _list.Width.Value);
+			if (editItem.Width!= System.Web.UI.WebControls.Unit.Empty)
+				s = string.Format("<input style=\"width:{0}px\" >", editItem.Width.Value);
 			else
 				s = string.Format("<input type=text style=\"width:{0}px\" >", 80);
 			return s; 
